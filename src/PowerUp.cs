@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class PowerUp : MonoBehaviour 
+{
+	public float speed = 2;
+	public float rotateSpeed = 100;
+	public NameValuePair powerUpStats;
+	
+	
+	// Use this for initialization
+	void Start () 
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		// The power-up spins around Y and drifts toward negative X at a frame-rate independent
+		// speed.
+		transform.Rotate(new Vector3(0, rotateSpeed * Time.deltaTime, 0));
+		transform.position = new Vector3(transform.position.x - speed * Time.deltaTime, transform.position.y, transform.position.z);
+		
+		// Removal depends only on Y, which this script never changes.
+		if (transform.position.y < -5)
+			Destroy(this.gameObject);
+	}
+}
