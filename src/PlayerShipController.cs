@@ -53,6 +53,7 @@ public class PlayerShipController : BaseShipController
 		if (ship)
 		{
 			ship.moveMe(grabInput(), Time.deltaTime);
+			ship.ActivateModules();
 			
 			if (ship.invulnerable)
 			{

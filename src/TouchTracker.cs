@@ -35,7 +35,11 @@ public class TouchTracker : MonoBehaviour {
 	}
 	
 	private void setAimer(Vector2 point) {
-		
+		// The ship on this object aims at the world point under the mouse.
+		Ship ship = GetComponent<Ship>();
+		if(ship) {
+			ship.setAim(getPoint(point));
+		}
 	}
 	
 	/// <summary>
