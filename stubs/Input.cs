@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	/// <summary>A finger on the screen; positions count y from the bottom.</summary>
 	public struct Touch

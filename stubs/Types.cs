@@ -169,7 +169,7 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
 	public static class Application
 	{

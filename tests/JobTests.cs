@@ -14,7 +14,6 @@ public class JobTests
 		TransitionScreen.nextLevelIndex = 1;
 		TransitionScreen.transitionScreens = new[] { 0 };
 		TransitionScreen.musicTrack = 0;
-		TouchManager.endTouch(1);
 		UnityEngine.Random.seed = 3;
 		Program.Start(android, touch);
 	}
