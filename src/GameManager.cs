@@ -333,6 +333,7 @@ public class GameManager : MonoBehaviour {
 		}
 		cWave=generateWave();
 		nWave=generateWave();
+		currentSpawn=1;
 	}
 	
 	

@@ -38,9 +38,9 @@ public class LootTemplate {
 			if(dropAmount.x<0f) dropAmount.x=0f;
 			if(dropAmount.y<1f) dropAmount.y=1f;
 			
-			// The int Random.Range excludes its max, so (1,3) yields 1 or 2, and (0,1) always
-			// yields 0.
-			int levelRoll=UnityEngine.Random.Range(Mathf.CeilToInt(dropAmount.x),Mathf.CeilToInt(dropAmount.y));
+			// The int Random.Range excludes its max, so +1 makes the max reachable: (1,3) yields 1 to 3,
+			// and (0,1) yields 0 or 1.
+			int levelRoll=UnityEngine.Random.Range(Mathf.CeilToInt(dropAmount.x),Mathf.CeilToInt(dropAmount.y)+1);
 			
 			
 			for(int i=0; i<levelRoll; ++i){

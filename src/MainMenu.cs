@@ -70,7 +70,7 @@ public class MainMenu : MonoBehaviour
 			GUI.skin = defaultSkin;
 		
 		//if no credits are showing, draw background
-		if (!creditsScreen.showing && background)
+		if ((!creditsScreen || !creditsScreen.showing) && background)
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), background);
 		
 		if (doHighScoreUpload)

@@ -21,8 +21,8 @@ public class PowerUp : MonoBehaviour
 		transform.Rotate(new Vector3(0, rotateSpeed * Time.deltaTime, 0));
 		transform.position = new Vector3(transform.position.x - speed * Time.deltaTime, transform.position.y, transform.position.z);
 		
-		// Removal depends only on Y, which this script never changes.
-		if (transform.position.y < -5)
+		// Removed once it has drifted past -5 on X.
+		if (transform.position.x < -5)
 			Destroy(this.gameObject);
 	}
 }

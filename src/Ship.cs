@@ -578,7 +578,7 @@ public class DoTManager
 				else
 				{
 					dots.Remove(D);
-					damage += getTotalDamage(delatTime);
+					damage = getTotalDamage(delatTime);
 					break;
 				}
 			}

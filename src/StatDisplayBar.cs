@@ -96,9 +96,8 @@ public class StatDisplayBar : AlignableArea
 		doAlign();
 		iconPlacement.doAlign();
 		
-		// This overrides the dimmed color set above, so the bar parts are drawn with the given
-		// alpha only.
-		GUI.color = new Color(1, 1, 1, alpha);
+		// The bar parts are drawn with the given alpha, dimmed as above when disabled.
+		GUI.color = new Color(1, 1, 1, alpha * defaultCol.a);
 		
 		if (backgroud)
 			GUI.DrawTexture(bounds, backgroud);

@@ -50,6 +50,9 @@ public class JobTests
 		Assert.Contains("playing intro theme", Program.Show());
 		Do("frames 110");
 		Assert.True(Drawn("Start"));
+		Find("Main menu").GetComponent<MainMenu>().creditsScreen = null;
+		Do("frames 1");
+		Assert.True(Drawn("Start"));
 	}
 
 	[Fact]

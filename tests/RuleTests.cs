@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -106,8 +107,9 @@ public class RuleTests
 	{
 		GameObject pickup = new GameObject("PowerUp", null, true);
 		Assert.Equal(0, new LootTemplate { percentChanceToDrop = 100 }.roll());
-		Assert.Equal(0, new LootTemplate { pickupToDrop = pickup, dropAmount = new Vector2(0, 1), percentChanceToDrop = 100 }.roll());
-		Assert.Equal(2, new LootTemplate { pickupToDrop = pickup, dropAmount = new Vector2(2, 3), percentChanceToDrop = 100 }.roll());
+		LootTemplate upToOne = new LootTemplate { pickupToDrop = pickup, dropAmount = new Vector2(0, 1), percentChanceToDrop = 100 };
+		Assert.Equal(new[] { 0, 1 }, Enumerable.Range(0, 50).Select(i => upToOne.roll()).Distinct().OrderBy(n => n));
+		Assert.Equal(2, new LootTemplate { pickupToDrop = pickup, dropAmount = new Vector2(2, 2), percentChanceToDrop = 100 }.roll());
 		Assert.Equal(0, new LootTemplate { pickupToDrop = pickup, dropAmount = new Vector2(2, 3), percentChanceToDrop = 0 }.roll());
 	}
 
