@@ -94,7 +94,7 @@ public static class Program
 			Ship ship = go.GetComponent<Ship>();
 			if (ship)
 				foreach (Stat s in ship.consumables)
-					o.Write(", " + s.getReatOut() + (s.enabled ? "" : " (off)"));
+					o.Write(", " + s.getReadOut() + (s.enabled ? "" : " (off)"));
 			if (ship && ship.invulnerable)
 				o.Write(", invulnerable");
 			if (go.GetComponent<ModuleMount>())

@@ -565,7 +565,7 @@ public class DoTManager
 	/// 0.2. Destroyed sources are dropped and the sum restarts by recursion, breaking out of the
 	/// loop for the same enumerator reason as getTarget.
 	/// </summary>
-	public float getTotalDamage(float delatTime)
+	public float getTotalDamage(float deltaTime)
 	{
 		float damage = 0;
 			
@@ -578,7 +578,7 @@ public class DoTManager
 				else
 				{
 					dots.Remove(D);
-					damage = getTotalDamage(delatTime);
+					damage = getTotalDamage(deltaTime);
 					break;
 				}
 			}

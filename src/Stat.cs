@@ -157,7 +157,7 @@ public class Stat {
 	}
 	
 	
-	public string getReatOut(){
+	public string getReadOut(){
 		return noMaximumLimit?name+": "+currentValue.ToString("#,0")+unitAbbreviation:name+": "+currentValue.ToString("#,0")+" / "+maxValue.ToString("#,0")+unitAbbreviation;
 	}
 	
