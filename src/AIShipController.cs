@@ -15,7 +15,7 @@ public class AIShipController : BaseShipController
 	public float boundaryExtensionMultiplier = 2;
 	
 	/// <summary>
-	/// Nothing shown calls this method.
+	/// Nothing calls this method.
 	/// </summary>
 	bool inHoverRange()
 	{
